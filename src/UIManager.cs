@@ -203,6 +203,7 @@ public class UIManager : MonoBehaviour
         {
             item.gameObject.SetActive(false);
         }
+        Targets[this.CurrentTarget].gameObject.SetActive(true);
         this.Orbit.SetTarget(Targets[this.CurrentTarget]);
         this.TurboControl();
         var c = Targets[this.CurrentTarget].GetComponent<PlayerCar>();
