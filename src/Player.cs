@@ -20,6 +20,11 @@ public class Player
         return PlayerPrefs.GetString(key, "").Split(',').Where(s => s != "").ToList();
     }
 
+    static void AddToList(string key, string item)
+    {
+        PlayerPrefs.SetString(key, string.Join(",", GetList(key).Append(item)));
+    }
+
     public static void AddMoney(int amount)
     {
         PlayerPrefs.SetInt("Money", Instance.Money + amount);
@@ -42,12 +47,12 @@ public class Player
 
     public static void AddPlayerCar(string car)
     {
-        PlayerPrefs.SetString("Cars", string.Join(",", Instance.Cars.Append(car)));
+        AddToList("Cars", car);
     }
 
     public static void AddPlayerTurboCar(string car)
     {
-        PlayerPrefs.SetString("CarsHasTurbo", string.Join(",", Instance.CarsHasTurbo.Append(car)));
+        AddToList("CarsHasTurbo", car);
     }
 
     public static bool IsLowDevice()
