@@ -74,7 +74,8 @@ public class UM_GameServiceManager
 
     public void SubmitScore(string leaderboardId, long score)
     {
-        Best(leaderboardId).LongScore = Math.Max(Best(leaderboardId).LongScore, score);
+        UM_Score best = Best(leaderboardId);
+        best.LongScore = Math.Max(best.LongScore, score);
         ActionScoreSubmitted?.Invoke(new UM_LeaderboardResult { Leaderboard = boards[leaderboardId] });
     }
 }
