@@ -124,6 +124,7 @@ public class AdManager : MonoBehaviour
         {
             if (Singleton<UM_GameServiceManager>.Instance.ConnectionSate == UM_ConnectionState.CONNECTED)
             {
+                UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
                 UM_GameServiceManager.ActionScoreSubmitted += HandleActionScoreSubmitted;
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {

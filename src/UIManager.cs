@@ -309,8 +309,8 @@ public class UIManager : MonoBehaviour
     private void InvokeFreeReward()
     {
         this.ButtonClick();
-        Scripts.GetAudioManager().SetMusicVolume("BackgroundMusic", 0.1f);
         this.CloseFortunaWheel();
+        Scripts.GetAudioManager().SetMusicVolume("BackgroundMusic", 0.1f);
         this.FreeRewardPanel.SetActive(true);
     }
 
