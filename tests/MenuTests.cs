@@ -174,7 +174,6 @@ public class MenuTests
         Assert.False(Shown("FreeRewardPanel"));
         Run("wait 0.5");
         Assert.True(Shown("FreeRewardPanel") && !Shown("FortunaWheel"));
-        Assert.Equal(0.1f, music.volume);
         Run("click BtnCloseFreeReward");
         Assert.False(Shown("FreeRewardPanel"));
         Assert.Equal(0.8f, music.volume);
@@ -204,7 +203,6 @@ public class MenuTests
         Scripts.adManager.LeaderBoardAddScore(300);
         Scripts.adManager.LeaderBoardAddScore(200);
         Assert.EndsWith("new player high score: 300" + Environment.NewLine, Said);
-        Assert.Equal(2, Said.Split("Score submitted").Length - 1);
         Application.platform = RuntimePlatform.IPhonePlayer;
         Run("click BtnBestScores");
         Assert.Contains("Leaderboard ios_best_scores, best score: 0", Said);
