@@ -40,7 +40,7 @@ public class Player
         PlayerPrefs.SetInt("MusicStatus", value ? 1 : 0);
     }
 
-    public static void SetSfxtatus(bool value)
+    public static void SetSfxStatus(bool value)
     {
         PlayerPrefs.SetInt("SfxStatus", value ? 1 : 0);
     }

@@ -71,7 +71,7 @@ public class SettingsPanel : MonoBehaviour
     {
         Scripts.GetAudioManager().PlaySFX("ButtonClick");
         Scripts.GetAudioManager().MuteSFX(!toggleSfx.isOn);
-        Player.SetSfxtatus(toggleSfx.isOn);
+        Player.SetSfxStatus(toggleSfx.isOn);
     }
 
 }
