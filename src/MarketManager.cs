@@ -59,12 +59,11 @@ public class MarketManager : MonoBehaviour
     {
         if (UM_InAppPurchaseManager.Client.IsConnected)
         {
-            string _productId = productId;
             bool purchased = UM_InAppPurchaseManager.Client.IsProductPurchased(productId);
             if(!purchased) {
             UM_InAppPurchaseManager.Client.OnPurchaseFinished += OnPurchaseFlowFinishedAction;
-            UM_InAppPurchaseManager.Client.Purchase(_productId);
-            infoText.text = "Start purchasing " + _productId + " product";
+            UM_InAppPurchaseManager.Client.Purchase(productId);
+            infoText.text = "Start purchasing " + productId + " product";
             }
             else
             {
