@@ -189,10 +189,10 @@ public class UIManager : MonoBehaviour
 
     #endregion
     //Carselect 
-    public void ChangeTarget(bool b)
+    public void ChangeTarget(bool next)
     {
         this.ButtonClick();
-        if (b)
+        if (next)
             CurrentTarget = (CurrentTarget + 1) % Targets.Length;
         else if (CurrentTarget > 0)
             CurrentTarget = (CurrentTarget - 1) % Targets.Length;
